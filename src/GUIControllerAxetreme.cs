@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no state or behaviour; both methods are empty.
+/// </summary>
+public class GUIControllerAxetreme : MonoBehaviour {
+
+
+	void Start () {
+	
+	}
+	
+
+	void Update () {
+	
+	}
+}
