@@ -70,6 +70,9 @@ public class GamedataController : MonoBehaviour
 
     public string version;
 
+    // Address of the online highscore board that uploads are posted to.
+    public string highscoreUrl = "http://www.game-scores.example/highscore.php";
+
 	void Awake ()      
 	{
 		Singelton();
@@ -215,7 +218,7 @@ public class GamedataController : MonoBehaviour
 		form.AddField("username", "" + GamePreferencesController.gamePreferencesController.playername);
 		form.AddField("score", "" + score);
 
-		WWW www = new WWW("http://www.game-scores.example/highscore.php",form);
+		WWW www = new WWW(highscoreUrl,form);
 		yield return www;
 
 		Debug.Log(www.text);

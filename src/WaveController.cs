@@ -196,7 +196,7 @@ public class WaveController : MonoBehaviour {
 					// If a boss is still alive, its health doubles and refills instead of a new
 					// boss spawning.
 					GameObject activeBoss = GameObject.FindGameObjectWithTag ("Boss");
-					if (activeBoss) {
+					if (activeBoss.GetComponent<AirShip> ()) {
 						if (activeBoss.GetComponent<AirShip> ()) {
 							activeBoss.GetComponent<AirShip> ().initialHealth *= 2;
 							activeBoss.GetComponent<AirShip> ().currentHealth = activeBoss.GetComponent<AirShip> ().initialHealth;
