@@ -160,10 +160,10 @@ public static class Program
         Dropdown dropdown => "option " + dropdown.value,
         SpriteRenderer look when look.enabled && look.sprite => "at " + Number(c.transform.position.x) + "," + Number(c.transform.position.y) + Tint(look.color),
         AudioSource sound when sound.isPlaying && sound.clip => "plays " + sound.clip.name + " at " + Number(sound.volume),
-        Camera cam => "view " + Number(cam.rect.x) + "," + Number(cam.rect.y) + " " + Number(cam.rect.width) + "x" + Number(cam.rect.height),
+        Camera cam => "at " + Number(c.transform.position.x) + "," + Number(c.transform.position.y) + " view " + Number(cam.rect.x) + "," + Number(cam.rect.y) + " " + Number(cam.rect.width) + "x" + Number(cam.rect.height),
         _ => null
     };
 
     static string Tint(Color color) =>
-        color.r == 1 && color.g == 1 && color.b == 1 ? "" : $" tinted #{(int)(color.r * 255):X2}{(int)(color.g * 255):X2}{(int)(color.b * 255):X2}";
+        color.r == 1 && color.g == 1 && color.b == 1 ? "" : " tinted #" + string.Concat(new[] { color.r, color.g, color.b }.Select(c => ((int)Math.Round(c * 255)).ToString("X2")));
 }

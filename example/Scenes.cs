@@ -297,7 +297,7 @@ public static class Scenes
         (axeplode.rotationSpeed, axeplode.movementSpeed, axeplode.damage) = (-20, 0.25f, 30);
 
         // ---- the scene ----
-        var ground = Obj("Ground", 0, -5.6f, null, "Enviorment");
+        var ground = Obj("Ground", 0, -6.2f, null, "Enviorment");
         Box(ground, 40, 2, false);
 
         var canvas = Obj("Canvas", 0, 0, null, "UIController");
@@ -338,7 +338,7 @@ public static class Scenes
 
         var stack = Obj("Pigstack", 0, -4.1f, null, "Pigstack");
         Look(stack, "pigstack_0");
-        Box(stack, 1.2f, 1, true);
+        Box(stack, 0.6f, 1, true);
         var pigStack = stack.AddComponent<PigStackController>();
         (pigStack.uiController, pigStack.playerController, pigStack.audioPlayer, pigStack.pickUpSound) = (hud, player, audio, Clip("pig_squeak"));
         pigStack.sprites = new Sprite[31];
