@@ -38,6 +38,8 @@ public class PowerUpCrateController : MonoBehaviour {
 			GameObject audioplayer = (GameObject) Instantiate(audioPlayer, transform.position, Quaternion.identity);
 			audioplayer.GetComponent<AudioController>().PlaySound(hitGroundSound, 1);
 
+			// It rests at the landing height, where the goblins walk by.
+			transform.position = new Vector2(transform.position.x, -4.75f);
 			rBody.isKinematic = true;
 			canBeOpened = true;
 		}
