@@ -48,7 +48,8 @@ public class PlayerController : MonoBehaviour {
 			return;
 
 		if(GamePreferencesController.gamePreferencesController.useVirtualJoystick){
-			if(VirtualJoystick.virtualJoystick.touching){
+			// A throw goes along the drag, so it waits until the finger has moved.
+			if(VirtualJoystick.virtualJoystick.touching && VirtualJoystick.virtualJoystick.vLength > 0){
 				Vector2 direction = VirtualJoystick.virtualJoystick.vDirectionNormalized;
 				if(GamePreferencesController.gamePreferencesController.invertedControls)
 					direction = direction * -1;

@@ -46,8 +46,10 @@ public class BossTests : GameTest
         Assert.True(WaitUntil(() => Playing("gunner_laugh"), 5));
 
         Player.damage = 1000;
-        Then("wait 2.2\nclick 1.5 " + ship.transform.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        Assert.True(WaitUntil(() => ship.crashing, 1));
+        // Hermann throws again whenever a bomb has stunned him or something else took the axe.
+        for (var throws = 0; throws < 10 && !ship.crashing; throws++)
+            Then("click " + (ship.transform.position.x + 1.5f).ToString(System.Globalization.CultureInfo.InvariantCulture) + " 3\nwait 0.7");
+        Assert.True(ship.crashing);
         Assert.True(WaitUntil(() => !ship, 3));
         var after = Then("wait 0.1");
         Assert.DoesNotContain("BossHealth", after);

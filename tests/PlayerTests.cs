@@ -21,6 +21,18 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
+    public void WithTheVirtualJoystickAxesFlyAlongTheDragAndBackWhenInverted()
+    {
+        Start("key\ncall Canvas.ShowOptions\nset VirtualJoystick true\ncall Canvas.Back\ncall Canvas.StartNewGame\nwait 2\ntouch 0 0");
+        Assert.Empty(Tagged("Projectile"));
+        Then("drag 1 1\nwait 0.1");
+        Assert.True(Tagged("Projectile").Single().transform.position.x > 0.3f);
+
+        Then("release\ncall Canvas.QuitGame\ncall Canvas.ShowOptions\nset Inverted true\ncall Canvas.Back\ncall Canvas.StartNewGame\nwait 2\ntouch 0 0\ndrag 1 1\nwait 0.1");
+        Assert.True(Tagged("Projectile").Single().transform.position.x < -0.3f);
+    }
+
+    [Fact]
     public void NoAxeFliesInTheCooldownOrWhileABoltHasStunnedHermann()
     {
         NewGame();
@@ -56,6 +68,7 @@ public class PlayerTests : GameTest
     {
         NewGame();
         Quiet();
+        Player.critChance = 0;
         Then("click 4 -6\nwait 0.6");
         Assert.NotNull(GameObject.Find("AxeStuck"));
 

@@ -84,7 +84,7 @@ namespace UnityEngine
         internal GameObject owner;
         public GameObject gameObject => owner;
         public Transform transform => owner.transform;
-        public string tag { get => owner.tag; set => owner.tag = value; }
+        public string tag => owner.tag;
         public override string name { get => owner.name; set => owner.name = value; }
         internal override bool Gone => owner.dead;
         public T GetComponent<T>() => owner.GetComponent<T>();
