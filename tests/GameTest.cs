@@ -41,9 +41,9 @@ public abstract class GameTest
     /// <summary>No wave starts: the field stays to the test.</summary>
     protected static void Quiet() => Waves.timeBetweenWave = 1000;
 
-    protected void WriteSave(int wave, int score = 0, int pigs = 5, int multiplier = 1) =>
+    protected void WriteSave(int wave, int score = 0, int pigs = 5, int multiplier = 1, float axeplode = 0) =>
         File.WriteAllText(Path.Combine(folder, "savedata.gd"), JsonUtility.ToJson(new SavegameData
-        { currentWave = wave, playerScore = score, playerPigs = pigs, currentMultiplier = multiplier, currentSpawningCoins = 1 }));
+        { currentWave = wave, playerScore = score, playerPigs = pigs, currentMultiplier = multiplier, currentSpawningCoins = 1, axeplodeBar = axeplode }));
 
     protected void WriteHighscore(int score) =>
         File.WriteAllText(Path.Combine(folder, "data.gd"), JsonUtility.ToJson(new HighscoreDate { highScore = score }));

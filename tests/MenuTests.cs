@@ -41,12 +41,13 @@ public class MenuTests : GameTest
     [Fact]
     public void ContinueResumesTheSavedWaveScoreAndPigs()
     {
-        WriteSave(wave: 6, score: 500, pigs: 3, multiplier: 3);
+        WriteSave(wave: 6, score: 500, pigs: 3, multiplier: 3, axeplode: 5);
         Assert.Contains("ContinueText: Continue tinted #76648C", Start("key"));
         var game = Then("call Canvas.ContinueGame\nwait 2");
         Assert.Contains("Wave: 6", game);
         Assert.Contains("Score: 500", game);
         Assert.Contains("Multiplier: x3", game);
+        Assert.Contains("AxeplodeBar: fill 0.5", game);
         Assert.Contains("PigStack: 3", Then("wait 9"));
     }
 
