@@ -7,7 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Plays the game through the start program, as a player types commands, with a fresh save folder.</summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
     static GameTest() => Scenes.Register(false);
 
@@ -16,6 +16,8 @@ public abstract class GameTest
     protected string printed;
 
     protected GameTest() => Application.persistentDataPath = folder;
+
+    public void Dispose() => Directory.Delete(folder, true);
 
     /// <summary>Starts the program, plays the commands and returns the last screen.</summary>
     protected string Start(string commands = "") => Capture(() => Program.Play(new StringReader(commands)));
