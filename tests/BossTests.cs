@@ -23,12 +23,13 @@ public class BossTests : GameTest
         Then("wait 0.6");
         Then("click " + (machine.pig.transform.position.x + 0.2f).ToString(System.Globalization.CultureInfo.InvariantCulture) + " -2.8\nwait 0.4");
         Assert.False(machine.pig.activeSelf);
-        Assert.True(WaitUntil(() => Data.currentPigStack == 5, 5));
 
-        Then(Click(machine.gobo) + "\nwait 0.6");
-        Assert.Contains("BossHealth: fill 0.23", Then(Click(machine.gobo) + "\nwait 0.6").Replace("0.2308", "0.23"));
-        var wrecked = Then("wait 3");
-        Assert.False(machine);
+        Then("wait 0.2");
+        Assert.Contains("BossHealth: fill 0.23", Then(Click(machine.gobo) + "\nwait 0.6"));
+        Then(Click(machine.gobo));
+        Assert.True(WaitUntil(() => !machine, 4));
+        Assert.True(WaitUntil(() => Data.currentPigStack == 5, 5));
+        var wrecked = Then("wait 0.1");
         Assert.DoesNotContain("BossHealth", wrecked);
         Assert.Contains("Music: plays ingame_music", wrecked);
     }
