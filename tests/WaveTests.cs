@@ -54,6 +54,19 @@ public class WaveTests : GameTest
     }
 
     [Fact]
+    public void FullLaunchPowerAirdropsCratesOnceTheWaveHasSpentHalfItsCoins()
+    {
+        WriteSave(wave: 100);
+        Continue();
+        AirDrop.airdrop.AddLaunchPower(100);
+        // From wave 100 on every drop position gets a monster crate.
+        Assert.True(WaitUntil(() => Host.Live().Count(o => o.name == "MonsterCrate" && !o.transform.parent) == 2, 15));
+        Assert.Equal(0, AirDrop.airdrop.currentLaunchPower);
+        AirDrop.airdrop.AddLaunchPower(100);
+        Assert.Equal(0, AirDrop.airdrop.currentLaunchPower);
+    }
+
+    [Fact]
     public void PauseStopsTimeAndHidesTheHudUntilResumedAndQuitLeavesForTheMenu()
     {
         NewGame();
