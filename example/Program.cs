@@ -158,11 +158,13 @@ public static class Program
         Toggle toggle => toggle.isOn ? "on" : "off",
         Slider slider => Number(slider.value),
         Dropdown dropdown => "option " + dropdown.value,
-        SpriteRenderer look when look.enabled && look.sprite => "at " + Number(c.transform.position.x) + "," + Number(c.transform.position.y) + Tint(look.color),
+        SpriteRenderer look when look.enabled && look.sprite => At(c.transform) + Tint(look.color),
         AudioSource sound when sound.isPlaying && sound.clip => "plays " + sound.clip.name + " at " + Number(sound.volume),
-        Camera cam => "at " + Number(c.transform.position.x) + "," + Number(c.transform.position.y) + " view " + Number(cam.rect.x) + "," + Number(cam.rect.y) + " " + Number(cam.rect.width) + "x" + Number(cam.rect.height),
+        Camera cam => At(c.transform) + " view " + Number(cam.rect.x) + "," + Number(cam.rect.y) + " " + Number(cam.rect.width) + "x" + Number(cam.rect.height),
         _ => null
     };
+
+    static string At(Transform t) => "at " + Number(t.position.x) + "," + Number(t.position.y);
 
     static string Tint(Color color) =>
         color.r == 1 && color.g == 1 && color.b == 1 ? "" : " tinted #" + string.Concat(new[] { color.r, color.g, color.b }.Select(c => ((int)Math.Round(c * 255)).ToString("X2")));

@@ -21,7 +21,7 @@ public class BossTests : GameTest
 
         // It turns to leave, and the basket faces Hermann.
         Then("wait 0.6");
-        Then("click " + (machine.pig.transform.position.x + 0.2f).ToString(System.Globalization.CultureInfo.InvariantCulture) + " -2.8\nwait 0.4");
+        Then(Click(machine.pig.transform.position.x + 0.2f, -2.8f) + "\nwait 0.4");
         Assert.False(machine.pig.activeSelf);
 
         Then("wait 0.2");
@@ -49,7 +49,7 @@ public class BossTests : GameTest
         Player.damage = 1000;
         // Hermann throws again whenever a bomb has stunned him or something else took the axe.
         for (var throws = 0; throws < 10 && !ship.crashing; throws++)
-            Then("click " + (ship.transform.position.x + 1.5f).ToString(System.Globalization.CultureInfo.InvariantCulture) + " 3\nwait 0.7");
+            Then(Click(ship.transform.position.x + 1.5f, 3) + "\nwait 0.7");
         Assert.True(ship.crashing);
         Assert.True(WaitUntil(() => !ship, 3));
         var after = Then("wait 0.1");

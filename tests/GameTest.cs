@@ -66,9 +66,10 @@ public abstract class GameTest : IDisposable
         return enemy;
     }
 
-    protected static string Click(GameObject target) =>
-        "click " + target.transform.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " +
-        target.transform.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
+    protected static string Click(float x, float y) =>
+        "click " + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + y.ToString(System.Globalization.CultureInfo.InvariantCulture);
+
+    protected static string Click(GameObject target) => Click(target.transform.position.x, target.transform.position.y);
 
     /// <summary>Runs frames until the condition holds, for at most the given seconds of game time.</summary>
     protected static bool WaitUntil(Func<bool> condition, float seconds)

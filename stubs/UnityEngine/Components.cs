@@ -52,7 +52,7 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
-        internal Vector2 Half => new Vector2(size.x * Scale.x / 2, size.y * Scale.y / 2);
+        internal Vector2 Half { get { var s = Scale; return new Vector2(size.x * s.x / 2, size.y * s.y / 2); } }
     }
 
     public class CircleCollider2D : Collider2D
