@@ -11,6 +11,7 @@ public static class Scenes
     public static readonly Dictionary<GameObject, Action> changes = new Dictionary<GameObject, Action>();
 
     public const string HighscoreUrl = "http://127.0.0.1:8765/highscore.php";
+    public const string OnlineHighscoreUrl = "http://127.0.0.1:8765/highscores.php";
 
     public static void Register(bool debug)
     {
@@ -47,6 +48,7 @@ public static class Scenes
         Button("Quit", canvas);
         menu.txtHighscore = Label("Highscore", "", canvas);
         menu.version = Label("Version", "", canvas);
+        menu.onlineHighscoreUrl = OnlineHighscoreUrl;
     }
 
     static void Options()
@@ -202,7 +204,7 @@ public static class Scenes
         FlyingGoboController Flyer<T>(string name, float y, int minWave, int cost) where T : FlyingGoboController, new()
         {
             var flyer = Goblin<T>(name, 1, 1, y, minWave, cost, 2, 5, 200, pig, audio, blood, dust);
-            flyer.carryPointFlyer = Obj("CarryPointFlyer", 0, -0.7f, flyer.gameObject).transform;
+            flyer.carryPointFlyer = Obj("CarryPointFlyer", 0, -1, flyer.gameObject).transform;
             (flyer.verticalMovementRange, flyer.jetPack, flyer.fallingGobo) = (0.3f, jetpack, body);
             (flyer.bomb, flyer.rock, flyer.powerUp, flyer.monsterCrate) = (bomb, rock, powerUpCrate, monsterCrate);
             (flyer.powerUpChance, flyer.monsterCrateChance) = (20, 10);
@@ -237,6 +239,7 @@ public static class Scenes
         var airship = Host.Prefab("AirShip");
         airship.tag = "Boss";
         Look(airship, "airship");
+        Body(airship, 0, true);
         Box(airship, 4, 2, false);
         var ship = airship.AddComponent<AirShip>();
         (ship.yPosition, ship.verticalMovementRange, ship.movementSpeed) = (3, 0.3f, 2);
@@ -253,6 +256,7 @@ public static class Scenes
         pigOMat.tag = "PigOMat";
         Look(pigOMat, "pigomat");
         pigOMat.AddComponent<Animator>();
+        Body(pigOMat, 0, true);
         Box(pigOMat, 2, 1.5f, false);
         var machine = pigOMat.AddComponent<PigOMat2000>();
         machine.gripper = Obj("Gripper", -0.4f, 1.2f, pigOMat);
@@ -289,6 +293,7 @@ public static class Scenes
         var blast = axeplosion.AddComponent<Axeplosion>();
         (blast.bombSmoke, blast.audioPlayer, blast.explosions) = (smoke, audio, Clips("explosion"));
         var axeplodingAxe = Host.Prefab("AxeplodingAxe");
+        Body(axeplodingAxe, 0, true);
         Box(axeplodingAxe, 0.6f, 0.6f, true);
         var axeplode = axeplodingAxe.AddComponent<AxeplodingAxe>();
         axeplode.sprite = Obj("AxeplodingAxe", 0, 0, axeplodingAxe);
@@ -477,6 +482,7 @@ public static class Scenes
         Body(go, 0, true);
         Box(go, width, height, true);
         var enemy = go.AddComponent<T>();
+        enemy.anim = go.GetComponent<Animator>();
         enemy.carryPoint = Obj("CarryPoint", 0, height / 2 + 0.2f, go).transform;
         (enemy.droppedPig, enemy.audioPlayer, enemy.bloodParticles, enemy.disapearParticles) = (pig, audio, blood, dust);
         (enemy.minWave, enemy.cost, enemy.movementSpeed, enemy.movementSpeedLoaded) = (minWave, cost, speed, speed * 0.75f);

@@ -10,6 +10,9 @@ public class GUIController : MonoBehaviour
 	public Text 		txtHighscore;
     public Text version;
 
+    // Address of the online highscore board's page.
+    public string onlineHighscoreUrl = "http://game-scores.example/highscores.php";
+
 	void OnLevelWasLoaded() 
 	{
 		GamedataController.gamedataController.LoadSavegameData();
@@ -37,7 +40,7 @@ public class GUIController : MonoBehaviour
 
     public void OnlineHighscore()
     {
-        Application.OpenURL("http://game-scores.example/highscores.php");
+        Application.OpenURL(onlineHighscoreUrl);
     }
 
     void CheckContinue ()

@@ -88,7 +88,7 @@ public abstract class GameTest : IDisposable
         Assert.True(WaitUntil(() =>
         {
             foreach (var enemy in Tagged("Enemy").Select(e => e.GetComponent<EnemyController>()))
-                if (enemy.anim && enemy.GetComponent<Collider2D>().enabled) enemy.GetDamage(1000, enemy.transform.position);
+                if (enemy.rBody && enemy.GetComponent<Collider2D>().enabled) enemy.GetDamage(1000, enemy.transform.position);
             return Data.currentWave > wave;
         }, 120));
     }

@@ -63,7 +63,7 @@ public class MenuTests : GameTest
     public void TheBoardButtonOpensItsPageAndQuitEndsTheProgram()
     {
         Start("key\ncall Canvas.OnlineHighscore\ncall Canvas.QuitGame\nwait 1");
-        Assert.Contains("Opens http://game-scores.example/highscores.php", printed);
+        Assert.Contains("Opens " + Scenes.OnlineHighscoreUrl, printed);
         Assert.True(Host.quit);
         Assert.DoesNotContain("> wait 1", printed);
     }

@@ -67,21 +67,36 @@ public class PigTests : GameTest
         NewGame();
         Quiet();
         Then("wait 9");
-        var armored = StandingEnemy<ArmoredGoboController>(1, -3);
+        var armored = Spawn(Waves.unitGameObject[1], -6, 0).GetComponent<ArmoredGoboController>();
         armored.maxHealth = 10;
-        Then("wait 0.1");
+        Assert.True(WaitUntil(() => armored.carryingPig && armored.transform.position.x < -3, 8));
+        armored.currentMovementSpeed = 0;
         var broken = Then(Click(armored.gameObject) + "\nwait 0.4");
         Assert.Contains("Helmet", broken);
-        var goblin = Tagged("Enemy").Single();
+        var goblin = Tagged("Enemy").Single().GetComponent<EnemyController>();
         Assert.Equal("Goblin", goblin.name);
-        goblin.GetComponent<EnemyController>().currentMovementSpeed = 0;
+        Assert.True(goblin.carryingPig);
+        Assert.True(WaitUntil(() => !goblin, 10));
+        Assert.Equal(4, Data.currentPigs);
 
         var fat = Spawn(Waves.unitGameObject[2], 5, 0).GetComponent<FatGoblin>();
         var stomping = Then("wait 0.6");
         Assert.Contains("plays stomp", stomping);
         Assert.True(WaitUntil(() => fat.carryingPig2, 8));
         Assert.True(fat.carryingPig);
-        Assert.Contains("PigStack: 3", Then("wait 0.1"));
+        Assert.Contains("PigStack: 2", Then("wait 0.1"));
+    }
+
+    [Fact]
+    public void AFlyerFliesOnFromTheBombItLetsGo()
+    {
+        NewGame();
+        Quiet();
+        var flyer = Spawn(Waves.unitGameObject[3], -2, 0).GetComponent<FlyingGoboController>();
+        (flyer.powerUpChance, flyer.monsterCrateChance) = (0, 0);
+        Assert.True(WaitUntil(() => GameObject.Find("Bomb") is GameObject bomb && !bomb.transform.parent, 3));
+        Then("wait 0.5");
+        Assert.True(flyer && flyer.transform.position.x > 0.5f);
     }
 
     [Fact]

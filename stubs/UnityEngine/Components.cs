@@ -46,6 +46,16 @@ namespace UnityEngine
     {
         public bool isTrigger;
         internal Vector2 Center => transform.position;
+        /// <summary>Two colliders touch only when one has a Rigidbody2D on its object or a parent.</summary>
+        internal bool Moves
+        {
+            get
+            {
+                for (var t = transform; t is not null; t = t.parent)
+                    if (t.GetComponent<Rigidbody2D>() is not null) return true;
+                return false;
+            }
+        }
         internal Vector2 Scale { get { var s = transform.lossyScale; return new Vector2(Mathf.Abs(s.x), Mathf.Abs(s.y)); } }
     }
 
