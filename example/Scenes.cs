@@ -10,8 +10,10 @@ public static class Scenes
     /// <summary>What a control calls when the player changes it (the inspector's On Value Changed).</summary>
     public static readonly Dictionary<GameObject, Action> changes = new Dictionary<GameObject, Action>();
 
-    public const string HighscoreUrl = "http://127.0.0.1:8765/highscore.php";
-    public const string OnlineHighscoreUrl = "http://127.0.0.1:8765/highscores.php";
+    /// <summary>The stand-in board, as the README starts it.</summary>
+    const string Board = "http://127.0.0.1:8765/";
+    public const string HighscoreUrl = Board + "highscore.php";
+    public const string OnlineHighscoreUrl = Board + "highscores.php";
 
     public static void Register(bool debug)
     {
