@@ -12,6 +12,7 @@ using UnityEngine.UI;
 public static class Program
 {
     static Vector2 finger;
+    const string Commands = "Commands: wait S, key, click X Y, rightclick X Y, touch X Y, drag X Y, release, call OBJECT.METHOD [ARG], set OBJECT VALUE";
 
     /// <summary>Arguments: the save folder (default: save), --screen=WIDTHxHEIGHT, --debug (a debug spawner in Game).</summary>
     public static void Main(string[] args)
@@ -33,7 +34,8 @@ public static class Program
         Run(commands);
     }
 
-    /// <summary>Plays the commands, one a line, until Quit or the end of input, printing the screen after each.</summary>
+    /// <summary>Plays the commands, one a line, until Quit or the end of input, printing the screen after each.
+    /// A command that is unknown or short of its numbers prints the commands line instead.</summary>
     public static void Run(TextReader commands)
     {
         string line;
@@ -43,7 +45,14 @@ public static class Program
             if (line == "") continue;
             Console.WriteLine("> " + line);
             var scene = Host.scene;
-            Do(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            try
+            {
+                Do(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException or FormatException)
+            {
+                Console.WriteLine(Commands);
+            }
             // A new scene shows once its scripts have started.
             if (Host.scene != scene) Host.Frame();
             Show();
@@ -79,7 +88,7 @@ public static class Program
                 Set(words[1], string.Join(' ', words.Skip(2)));
                 break;
             default:
-                Console.WriteLine("Commands: wait S, key, click X Y, rightclick X Y, touch X Y, drag X Y, release, call OBJECT.METHOD [ARG], set OBJECT VALUE");
+                Console.WriteLine(Commands);
                 return;
         }
         Host.Frame();

@@ -51,16 +51,20 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void CritsDoubleTheDamageAndDoubleFireThrowsTwoAxes()
+    public void CritsDoubleTheDamageAndDoubleFireThrowsTwoAxesThatScoreAKillOnce()
     {
         NewGame();
+        Quiet();
         (Player.critChance, Player.doubleFire) = (100, true);
-        Then("click 3 0\nwait 0.1");
+        var goblin = StandingEnemy<EnemyController>(0, 1.2f);
+        Then("wait 0.1");
+        Then(Click(goblin.gameObject) + "\nwait 0.1");
         var axes = Tagged("Projectile").Select(a => a.GetComponent<AxeController>()).ToArray();
         Assert.Equal(2, axes.Length);
         Assert.All(axes, axe => Assert.Equal(20, axe.damage));
         Assert.All(axes, axe => Assert.Equal("axe_crit", axe.sprite.GetComponent<SpriteRenderer>().sprite.name));
         Assert.Equal(1, axes[1].target.y - axes[0].target.y, 3);
+        Assert.Contains("Score: 100", Then("wait 0.6"));
     }
 
     [Fact]
