@@ -223,7 +223,9 @@ public class AirShip : MonoBehaviour {
       Destroy( gameObject, 0.75f );
 
       GUIControllerGame.guiControllerGame.ShowBossBar(false);
-      MusicController.musicController.StartInGameMusic();
+      if (MusicController.musicController) {
+        MusicController.musicController.StartInGameMusic();
+      }
 
     }
   }

@@ -57,8 +57,7 @@ public class AxeController : MonoBehaviour {
 		}
 
 		GameObject audioplayer = (GameObject) Instantiate(audioPlayer, transform.position, Quaternion.identity);
-		// The upper bound of Random.Range is exclusive, so the last throw sound is never picked.
-		audioplayer.GetComponent<AudioController>().PlaySound(throwSounds[Random.Range(0, throwSounds.Length-1)], 0.4f);
+		audioplayer.GetComponent<AudioController>().PlaySound(throwSounds[Random.Range(0, throwSounds.Length)], 0.4f);
 	}
 	
 
@@ -209,8 +208,7 @@ public class AxeController : MonoBehaviour {
 
 		if(rbody){
 			rbody.gravityScale = 1.4f;
-			// Operator precedence makes this from - (to * 80), not (from - to) * 80.
-			rbody.AddForce (from - to * 80, ForceMode2D.Force);
+			rbody.AddForce ((from - to) * 80, ForceMode2D.Force);
 		}
 	}
 

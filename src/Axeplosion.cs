@@ -20,9 +20,7 @@ public class Axeplosion : MonoBehaviour
 	private void Explode()
 	{
 		GameObject currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity) as GameObject;
-		// The int overload excludes the upper bound and one more is subtracted, so the last clip
-		// in explosions is never picked.
-		currentAudio.GetComponent<AudioController>().PlaySound(explosions[Random.Range(0, explosions.Length-1)], 0.2f);
+		currentAudio.GetComponent<AudioController>().PlaySound(explosions[Random.Range(0, explosions.Length)], 0.2f);
 		
 		CameraEffectController.camEffectController.ShakeCam(0.25f, 0.25f, 0.25f);
 		

@@ -66,8 +66,7 @@ public class BombController : MonoBehaviour {
 		explosionCollider.enabled = true;
 		anim.SetTrigger("explode");
 		GameObject audioplayer = (GameObject) Instantiate(audioPlayer, transform.position, Quaternion.identity);
-		// The last explosion clip is never picked, because the upper bound is exclusive.
-		audioplayer.GetComponent<AudioController>().PlaySound(explosions[Random.Range(0, explosions.Length-1)], 1);
+		audioplayer.GetComponent<AudioController>().PlaySound(explosions[Random.Range(0, explosions.Length)], 1);
 		
 		// Kinematic keeps the bomb in place while the animation and the delayed smoke play.
 		rBody.isKinematic = true;

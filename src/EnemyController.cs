@@ -390,10 +390,10 @@ public class EnemyController : MonoBehaviour
 
 	public void DamageFlash()
 	{
-		// flash for feedback
-		originalColor = spriteRenderer.color;
+		// flash for feedback; a second hit during a flash keeps the colour saved before it
+		if (!flashing)
+			originalColor = spriteRenderer.color;
 
-		// Saved before tinting; a second hit during a flash saves the tint as the original colour.
 		spriteRenderer.color = new Color32(255, 125, 125, 255);
 
 		flashResetTimer = 0.075f;
@@ -498,9 +498,7 @@ public class EnemyController : MonoBehaviour
 
             anim.SetBool("carryingSomething", false);
 
-			// Replaced with a fresh empty object rather than null, so later null checks see
-			// something carried.
-			carryingPig = new GameObject();
+			carryingPig = null;
 		}
 	}
 
@@ -526,7 +524,7 @@ public class EnemyController : MonoBehaviour
 
             anim.SetBool("carryingSomething", false);
 
-			carryingPowerUp = new GameObject();
+			carryingPowerUp = null;
 		}
 	}
 

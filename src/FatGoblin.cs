@@ -224,8 +224,7 @@ public class FatGoblin : EnemyController {
 				carryingPig.GetComponent<DroppedPigController>().rBody.AddForce(new Vector2(1.0f, 0.5f) * 120);
 			}
 
-			// A new empty object replaces each reference, just as in the base class.
-			carryingPig = new GameObject();
+			carryingPig = null;
 		}
 
 		if(carryingPig2 != null)
@@ -249,7 +248,7 @@ public class FatGoblin : EnemyController {
 				carryingPig2.GetComponent<DroppedPigController>().rBody.AddForce(new Vector2(1.0f, 0.5f) * 120);
 			}
 			
-			carryingPig2 = new GameObject();
+			carryingPig2 = null;
 		}
 	}
 

@@ -29,10 +29,12 @@ public class FlyingGoboController : EnemyController
 	private GameObject currentMonster;
 
 	private float pigStack = 10;
+	private float hoverHeight;
 
  	private void Start()
 	{
 		base.Start();
+		hoverHeight = yPosition;
 		GrabItem();
 	}
 	
@@ -41,11 +43,11 @@ public class FlyingGoboController : EnemyController
 
 	protected override void Update()
 	{
-		// Rescales the hover height when the pig stack changes: yPosition is treated as height per
-		// ten pigs, so 3.5 at stack 10 becomes 3.5/10*(5+1) = 2.1 at stack 5.
+		// Rescales the hover height when the pig stack changes: the starting yPosition is treated as
+		// height per ten pigs, so 3.5 at stack 10 becomes 3.5/10*(5+1) = 2.1 at stack 5.
 		if (pigStack != GamedataController.gamedataController.currentPigStack)
 		{
-			yPosition = (yPosition/10)*(GamedataController.gamedataController.currentPigStack+1);
+			yPosition = (hoverHeight/10)*(GamedataController.gamedataController.currentPigStack+1);
 			pigStack = GamedataController.gamedataController.currentPigStack;
 		}
 
@@ -246,7 +248,7 @@ public class FlyingGoboController : EnemyController
 			Destroy (particles2, 0.5f);
 		}
 		
-		if (currentHealth <= 0)
+		if (currentHealth <= 0 && !dead)
 		{
 			Die(crit);
 		}
@@ -258,6 +260,7 @@ public class FlyingGoboController : EnemyController
 	/// </summary>
 	protected override void Die(bool crit = false)
 	{
+		dead = true;
 		if(hasBomb)
 		{
 			DropBomb();

@@ -64,7 +64,7 @@ public class FlyingPig : MonoBehaviour
 		if(currentPowerUp != null)
 		{
 			currentPowerUp.transform.parent = null;
-			currentPowerUp = new GameObject();
+			currentPowerUp = null;
 		}
 	}
 	

@@ -60,9 +60,21 @@ public class GamePreferencesController : MonoBehaviour {
             // type name in the file throws.
             bf.Binder = new PrefsBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/prefs.gd", FileMode.Open);
-            // A corrupt file throws here and the stream is not closed.
-            Prefs prefs = (Prefs)bf.Deserialize(file);
-            file.Close();
+            Prefs prefs;
+            try
+            {
+                prefs = (Prefs)bf.Deserialize(file);
+            }
+            catch (Exception e) when (e is SerializationException || e is InvalidCastException)
+            {
+                // A corrupt file, or one holding something else, gives the default preferences.
+                DefaultPreferences();
+                return;
+            }
+            finally
+            {
+                file.Close();
+            }
 
             invertedControls = prefs.invertedControls;
             useVirtualJoystick = prefs.useVirtualJoystick;

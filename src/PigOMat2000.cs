@@ -103,7 +103,10 @@ public class PigOMat2000 : MonoBehaviour
 		destroying_init = true;
 		yield return new WaitForSeconds(2.5f);
 		GUIControllerGame.guiControllerGame.ShowBossBar(false);
-		MusicController.musicController.StartInGameMusic();
+		if (MusicController.musicController)
+		{
+			MusicController.musicController.StartInGameMusic();
+		}
 		Destroy(gameObject);
 	}
 
@@ -156,6 +159,12 @@ public class PigOMat2000 : MonoBehaviour
 		
 		gripper.GetComponent<Animator>().SetTrigger("grab");
 		yield return new WaitForSeconds(0.75f);
+
+		// A machine wrecked before it takes the pig leaves the stack alone.
+		if (destroying)
+		{
+			yield break;
+		}
 		
 		coll.GetComponent<PigStackController>().RemovePigs(1);
 		
@@ -200,11 +209,11 @@ public class PigOMat2000 : MonoBehaviour
 	{
 		if (coll.tag == "Pigstack")
 		{
-			// With no pigs left the machine just turns around; currentDroppedPig being null limits
-			// it to one pig at a time.
+			// With no pigs left the machine just turns around; currentDroppedPig being null and no
+			// grab under way limit it to one pig at a time.
 			if(GamedataController.gamedataController.currentPigStack > 0)
 			{
-				if(currentDroppedPig == null)
+				if(currentDroppedPig == null && !grabing)
 				{
 					Grab(coll);
 				}

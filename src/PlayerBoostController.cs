@@ -88,8 +88,9 @@ public class PlayerBoostController : MonoBehaviour
     IEnumerator ResetDamageBoost(float timeLeft)
     {
         yield return new WaitForSeconds(timeLeft);
-        // Restores the damage without the permanent bonus.
-        gameObject.GetComponent<PlayerController>().damage = normalDamage;
+        // Restores the damage without the permanent bonus; an earlier boost's reset has done so already.
+        if (normalDamage != 0)
+            gameObject.GetComponent<PlayerController>().damage = normalDamage;
         // Cleared so the next boost reads the player's current damage again.
         normalDamage = 0;
 
@@ -125,7 +126,8 @@ public class PlayerBoostController : MonoBehaviour
     IEnumerator ResetSpeedBoost(float timeLeft)
     {
         yield return new WaitForSeconds(timeLeft);
-        gameObject.GetComponent<PlayerController>().shootingDelay = normalShootingDelay;
+        if (normalShootingDelay != 0)
+            gameObject.GetComponent<PlayerController>().shootingDelay = normalShootingDelay;
         normalShootingDelay = 0;
         uiController.GetComponent<GUIControllerGame>().StopPowerUpCooldown();
     }

@@ -32,6 +32,14 @@ public class BossTests : GameTest
         var wrecked = Then("wait 0.1");
         Assert.DoesNotContain("BossHealth", wrecked);
         Assert.Contains("Music: plays ingame_music", wrecked);
+
+        // Wrecked while its gripper reaches out, it takes no pig.
+        machine = Spawn(Waves.pigOMat, 14, 0).GetComponent<PigOMat2000>();
+        Assert.True(WaitUntil(() => machine.transform.position.x < 1.3f, 12));
+        Player.damage = 1000;
+        Then("wait 0.2\n" + Click(machine.gobo));
+        Assert.True(WaitUntil(() => !machine, 4));
+        Assert.Contains("PigStack: 5", Then("wait 0.1"));
     }
 
     [Fact]

@@ -27,6 +27,14 @@ public class PigTests : GameTest
         Assert.True(WaitUntil(() => !thief, 20));
         Assert.Equal(4, Data.currentPigs);
         Assert.Contains("PigStack: 4", Then("wait 0.1"));
+
+        // A carrier blown past the edge has dropped its pig, which is not lost.
+        thief = Spawn(Waves.unitGameObject[0], 6, 0).GetComponent<EnemyController>();
+        Assert.True(WaitUntil(() => thief.carryingPig && thief.transform.position.x > 10.5f, 20));
+        Player.AxeplodeBonusGain(10);
+        Then("rightclick 10.4 -5.3");
+        Assert.True(WaitUntil(() => !thief, 3));
+        Assert.Equal(4, Data.currentPigs);
     }
 
     [Fact]
@@ -97,6 +105,12 @@ public class PigTests : GameTest
         Assert.True(WaitUntil(() => GameObject.Find("Bomb") is GameObject bomb && !bomb.transform.parent, 3));
         Then("wait 0.5");
         Assert.True(flyer && flyer.transform.position.x > 0.5f);
+
+        // It hovers at 3.5 / 10 for each pig on the stack and one more, as the pigs walk on.
+        flyer.currentMovementSpeed = 0;
+        Assert.True(WaitUntil(() => Data.currentPigStack == 5, 10));
+        Then("wait 0.1");
+        Assert.Equal(2.1f, flyer.yPosition, 3);
     }
 
     [Fact]
@@ -127,7 +141,7 @@ public class PigTests : GameTest
         Assert.True(WaitUntil(() => GameObject.Find("Bolt"), 8));
         var hover = archer.transform.position.x;
         Assert.InRange(hover, 2.4f, 8.2f);
-        Assert.True(WaitUntil(() => Playing("bolt_hit_1"), 3));
+        Assert.True(WaitUntil(() => Playing("bolt_hit_1") || Playing("bolt_hit_2"), 3));
         Then("click -3 0");
         Assert.Empty(Tagged("Projectile"));
         Assert.Equal(hover, archer.transform.position.x, 1);

@@ -79,7 +79,10 @@ public class PlayerTests : GameTest
         var armored = StandingEnemy<ArmoredGoboController>(1, -3);
         Then("wait 0.1");
         Then(Click(armored.gameObject) + "\nwait 0.2");
-        Assert.True(Tagged("Projectile").Single().GetComponent<AxeController>().bounceBack);
+        var bounced = Tagged("Projectile").Single();
+        Assert.True(bounced.GetComponent<AxeController>().bounceBack);
+        // Off the helmet it flies on low, wherever the goblin stands.
+        Assert.False(WaitUntil(() => bounced && bounced.transform.position.y > -2.5f, 0.5f));
 
         var bolt = Spawn(Waves.unitGameObject[5].GetComponent<CrossbowGoboController>().bolt, 5, -3.8f).GetComponent<Bolt>();
         bolt.missingChance = 0;

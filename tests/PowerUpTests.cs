@@ -24,6 +24,18 @@ public class PowerUpTests : GameTest
         Assert.Equal(10, Player.damage);
         Assert.False(Player.bigAxes);
         Assert.DoesNotContain("FillAmount", over);
+
+        // A boost taken again while it runs still leaves the normal values once both are over.
+        foreach (var boost in AirDrop.airdrop.powerUpCrate.GetComponent<PowerUpCrateController>().powerUps.Take(2))
+        {
+            Spawn(boost, 4, 0);
+            Then("wait 5");
+            Spawn(boost, 4, 0);
+            Then("wait 5");
+        }
+        Then("wait 15");
+        Assert.Equal(10, Player.damage);
+        Assert.Equal(0.5f, Player.shootingDelay);
     }
 
     [Fact]

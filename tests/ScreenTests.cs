@@ -10,7 +10,7 @@ public class ScreenTests : GameTest
     {
         var game = Start("key\ncall Canvas.ShowOptions\nset SoundVolume 0.5\nset MusicVolume 0.25\ncall Canvas.Back\ncall Canvas.StartNewGame\nwait 2");
         Assert.Contains("Music: plays ingame_music at 0.2", game);
-        Assert.Contains("AudioPlayer: plays axe_throw_1 at 0.2", Then("click 3 0\nwait 0.1"));
+        Assert.Matches("AudioPlayer: plays axe_throw_[12] at 0.2", Then("click 3 0\nwait 0.1"));
     }
 
     [Fact]
