@@ -88,7 +88,8 @@ public class PlayerBoostController : MonoBehaviour
     IEnumerator ResetDamageBoost(float timeLeft)
     {
         yield return new WaitForSeconds(timeLeft);
-        // Restores the damage without the permanent bonus; an earlier boost's reset has done so already.
+        // Restores the damage without the permanent bonus, unless an earlier boost's reset already
+        // did and cleared normalDamage.
         if (normalDamage != 0)
             gameObject.GetComponent<PlayerController>().damage = normalDamage;
         // Cleared so the next boost reads the player's current damage again.
