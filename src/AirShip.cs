@@ -144,12 +144,12 @@ public class AirShip : MonoBehaviour {
         yield return new WaitForSeconds(timeBetweenBombs);
 
         GameObject currentAudio;
-        currentAudio = (GameObject)Instantiate(audioPlayer, transform.position, Quaternion.identity);
+        currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity);
         currentAudio.GetComponent<AudioController>().PlaySound(cannon, 0.75f);
 
         gunner.GetComponent<Animator>().SetTrigger("shoot");
 
-        GameObject currentBomb = Instantiate(bomb, bombPoint.position, Quaternion.identity) as GameObject;
+        GameObject currentBomb = Instantiate(bomb, bombPoint.position, Quaternion.identity);
         currentBomb.GetComponent<BombController>().origin = this.gameObject;
 
 
@@ -157,7 +157,7 @@ public class AirShip : MonoBehaviour {
         // Smoke appears slightly after the bomb leaves the bomb point.
         yield return new WaitForSeconds(0.05f);
 
-        GameObject currentSmoke = Instantiate(smoke, smokePoint.position, Quaternion.identity) as GameObject;
+        GameObject currentSmoke = Instantiate(smoke, smokePoint.position, Quaternion.identity);
         Destroy(currentSmoke, 0.8f);
       }
     }
@@ -172,7 +172,7 @@ public class AirShip : MonoBehaviour {
   public void GunnerLaugh() {
     gunner.GetComponent<Animator>().SetTrigger("laugh");
     GameObject currentAudio;
-    currentAudio = (GameObject)Instantiate(audioPlayer, transform.position, Quaternion.identity);
+    currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity);
     currentAudio.GetComponent<AudioController>().PlaySound(gunnerLaugh, 1f);
   }
   private void Shoot () {
@@ -183,12 +183,12 @@ public class AirShip : MonoBehaviour {
         // If the ship is off screen, bombing or crashing, the delay stays 0 and a shot fires on
         // the first frame the condition holds.
         if (transform.position.x > -9.5 && transform.position.x < 9.5 && !bombing && !crashing) {
-          GameObject bullet = Instantiate(bolt, shootingPoint.position, Quaternion.identity) as GameObject;
+          GameObject bullet = Instantiate(bolt, shootingPoint.position, Quaternion.identity);
           bullet.GetComponent<Bolt>().missingChance = 60;
 
           //Instantiate audio player.
           GameObject currentAudio;
-          currentAudio = (GameObject)Instantiate(audioPlayer, transform.position, Quaternion.identity);
+          currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity);
           currentAudio.GetComponent<AudioController>().PlaySound(shootSounds[Random.Range(0, shootSounds.Length)], 0.6f);
 
           currentShootingDelay = shootingDelay;

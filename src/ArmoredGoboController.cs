@@ -18,7 +18,7 @@ public class ArmoredGoboController : EnemyController {
   }
 
   protected override void Die( bool crit = false) {
-    GameObject goblin = Instantiate(normalGoblin, transform.position, Quaternion.identity) as GameObject;
+    GameObject goblin = Instantiate(normalGoblin, transform.position, Quaternion.identity);
     // The replacement keeps the score and gain of this enemy and starts with 5 health.
     goblin.GetComponent<EnemyController>().scorePoints = scorePoints;
     goblin.GetComponent<EnemyController>().currentHealth = 5;
@@ -42,15 +42,15 @@ public class ArmoredGoboController : EnemyController {
 
     // armorParts needs at least three entries; the first and third fly opposite to and along the
     // movement direction, the second always to the right.
-    GameObject part = Instantiate( armorParts[0], transform.position, Quaternion.identity ) as GameObject;
+    GameObject part = Instantiate( armorParts[0], transform.position, Quaternion.identity );
     part.GetComponent<Rigidbody2D>().AddForce(new Vector2( -1 * movementDirection, Random.Range( 0.2f, 0.9f ) ) * 140, ForceMode2D.Force );
     Destroy(part.gameObject, 2);
 
-     part = Instantiate( armorParts[1], transform.position, Quaternion.identity ) as GameObject;
+     part = Instantiate( armorParts[1], transform.position, Quaternion.identity );
     part.GetComponent<Rigidbody2D>().AddForce(new Vector2( 1, Random.Range( -0.4f, 0.4f ) ) * 140, ForceMode2D.Force );
     Destroy(part.gameObject, 2);
 
-     part = Instantiate( armorParts[2], transform.position, Quaternion.identity ) as GameObject;
+     part = Instantiate( armorParts[2], transform.position, Quaternion.identity );
     part.GetComponent<Rigidbody2D>().AddForce(new Vector2( 1 * movementDirection, Random.Range( 0.2f, 0.9f ) ) * 140, ForceMode2D.Force );
     Destroy(part.gameObject, 2);
 

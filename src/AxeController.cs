@@ -56,7 +56,7 @@ public class AxeController : MonoBehaviour {
 			transform.localScale = theScale;
 		}
 
-		GameObject audioplayer = (GameObject) Instantiate(audioPlayer, transform.position, Quaternion.identity);
+		GameObject audioplayer = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 		audioplayer.GetComponent<AudioController>().PlaySound(throwSounds[Random.Range(0, throwSounds.Length)], 0.4f);
 	}
 	
@@ -97,19 +97,19 @@ public class AxeController : MonoBehaviour {
 
 		//If the axe hits the earth, particles and sound is spawned and it gets destroyed
 		if(collider.tag == "Enviorment"){
-			GameObject axesticking = (GameObject) Instantiate(axeStuck, transform.position, Quaternion.identity);
+			GameObject axesticking = Instantiate(axeStuck, transform.position, Quaternion.identity);
 			if(bigAxes){
 				axesticking.transform.localScale = new Vector3(6,6,0);
 			}
-			GameObject dmgParticles = (GameObject) Instantiate(grassParticles, transform.position, Quaternion.identity);
+			GameObject dmgParticles = Instantiate(grassParticles, transform.position, Quaternion.identity);
 			Destroy (dmgParticles, 1f);
 			if(bigAxes){
 				CameraEffectController.camEffectController.ShakeCam(0.15f, 0.04f, 0.5f);
-				GameObject audioplayer = (GameObject) Instantiate(audioPlayer, transform.position, Quaternion.identity);
+				GameObject audioplayer = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 				audioplayer.GetComponent<AudioController>().PlaySound(hitSounds[Random.Range(0, hitSounds.Length)], 0.5f);
 			}else{
 				CameraEffectController.camEffectController.ShakeCam(0.15f, 0.02f, 0.5f);
-				GameObject audioplayer = (GameObject) Instantiate(audioPlayer, transform.position, Quaternion.identity);
+				GameObject audioplayer = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 				audioplayer.GetComponent<AudioController>().PlaySound(hitSounds[Random.Range(0, hitSounds.Length)], 0.15f);
 			}
 			
@@ -131,7 +131,7 @@ public class AxeController : MonoBehaviour {
 					BounceBack(collider.transform.position, transform.position + new Vector3 (0, Random.Range(0f, 0.75f), 0));
 				}
 
-				GameObject audioplayer = (GameObject) Instantiate(audioPlayer, transform.position, Quaternion.identity);
+				GameObject audioplayer = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 				if(bigAxes){
 					CameraEffectController.camEffectController.ShakeCam(0.15f, 0.05f, 0.5f);
 					CameraEffectController.camEffectController.Freeze(0.07f);
@@ -152,7 +152,7 @@ public class AxeController : MonoBehaviour {
 				}
 
 				if(hitCounter > 1){
-					GameObject audiocomboplayer = (GameObject) Instantiate(audioPlayer, transform.position, Quaternion.identity);
+					GameObject audiocomboplayer = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 					audiocomboplayer.GetComponent<AudioController>().PlaySound(comboSounds[Random.Range(0, comboSounds.Length)], 0.3f);
 				}
 

@@ -62,7 +62,7 @@ public class AxeplodingAxe : MonoBehaviour
 	
 	private void Explode()
 	{
-		GameObject currentBomb = Instantiate(explosion, new Vector2(transform.position.x, transform.position.y), Quaternion.identity) as GameObject;
+		GameObject currentBomb = Instantiate(explosion, new Vector2(transform.position.x, transform.position.y), Quaternion.identity);
 		currentBomb.GetComponent<Axeplosion>().damage = damage;
 		
 		Destroy(gameObject);

@@ -19,7 +19,7 @@ public class Axeplosion : MonoBehaviour
 	
 	private void Explode()
 	{
-		GameObject currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity) as GameObject;
+		GameObject currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 		currentAudio.GetComponent<AudioController>().PlaySound(explosions[Random.Range(0, explosions.Length)], 0.2f);
 		
 		CameraEffectController.camEffectController.ShakeCam(0.25f, 0.25f, 0.25f);
@@ -34,7 +34,7 @@ public class Axeplosion : MonoBehaviour
 		// Smoke spawns 0.35 s in, before the blast object is destroyed at 0.5 s.
 		yield return new WaitForSeconds(0.35f);
 		
-		GameObject currentSmoke = Instantiate(bombSmoke, transform.position, Quaternion.identity) as GameObject;
+		GameObject currentSmoke = Instantiate(bombSmoke, transform.position, Quaternion.identity);
 		Destroy(currentSmoke.gameObject, 0.7f);
 	}
 	

@@ -66,14 +66,14 @@ public class Bolt : MonoBehaviour
 		{	
 			coll.GetComponent<PlayerController>().GetStunned(stunTime, null);
 			
-			GameObject currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity) as GameObject;
+			GameObject currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 			currentAudio.GetComponent<AudioController>().PlaySound(hitPlayerSounds[Random.Range(0, hitPlayerSounds.Length)], 0.4f);
 			
 			Destroy(gameObject);
 		}
 		if (coll.tag == "Enviorment")
 		{
-			GameObject currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity) as GameObject;
+			GameObject currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 			currentAudio.GetComponent<AudioController>().PlaySound(hitGroundSounds[Random.Range(0, hitGroundSounds.Length)], 0.4f);
 			Destroy(gameObject);
 		}

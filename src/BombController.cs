@@ -60,12 +60,12 @@ public class BombController : MonoBehaviour {
 	}
 
 	public void Explode(){
-		GameObject particles = (GameObject) Instantiate(bombParticles, transform.position, Quaternion.identity);
+		GameObject particles = Instantiate(bombParticles, transform.position, Quaternion.identity);
 		Destroy(particles.gameObject, .3f);
 
 		explosionCollider.enabled = true;
 		anim.SetTrigger("explode");
-		GameObject audioplayer = (GameObject) Instantiate(audioPlayer, transform.position, Quaternion.identity);
+		GameObject audioplayer = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 		audioplayer.GetComponent<AudioController>().PlaySound(explosions[Random.Range(0, explosions.Length)], 1);
 		
 		// Kinematic keeps the bomb in place while the animation and the delayed smoke play.
@@ -81,7 +81,7 @@ public class BombController : MonoBehaviour {
 
 	IEnumerator SpawnSmoke() {
 		yield return new WaitForSeconds(.35f);
-		GameObject currentSmoke = Instantiate(bombSmoke, transform.position, Quaternion.identity) as GameObject;
+		GameObject currentSmoke = Instantiate(bombSmoke, transform.position, Quaternion.identity);
 		Destroy(currentSmoke.gameObject, .7f);
 	}
 

@@ -29,10 +29,10 @@ public class BonusPigCrateController : MonoBehaviour {
 		// Landing is detected by height rather than collision, and closed makes it trigger only
 		// once.
 		if(transform.position.y <= -4.75f && closed){
-			GameObject smokeEffect = Instantiate(smoke, new Vector2(transform.position.x, transform.position.y + 0.4f), Quaternion.identity) as GameObject;
+			GameObject smokeEffect = Instantiate(smoke, new Vector2(transform.position.x, transform.position.y + 0.4f), Quaternion.identity);
 			Destroy(smokeEffect.gameObject, .7f);
 
-			GameObject audioplayer = (GameObject) Instantiate(audioPlayer, transform.position, Quaternion.identity);
+			GameObject audioplayer = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 			audioplayer.GetComponent<AudioController>().PlaySound(hitGroundSound, 1);
 			
 			rBody.isKinematic = true;
@@ -44,7 +44,7 @@ public class BonusPigCrateController : MonoBehaviour {
 	void Open(){
 		closed = false;
 		spriteRenderer.sprite = openCrate;
-		GameObject pig = Instantiate(droppedPig, new Vector2(transform.position.x, -2), Quaternion.identity) as GameObject;
+		GameObject pig = Instantiate(droppedPig, new Vector2(transform.position.x, -2), Quaternion.identity);
 		pig.GetComponent<DroppedPigController>().forceWalkBack = true;
 
 		Destroy (gameObject, 3);

@@ -118,7 +118,7 @@ public class CrossbowGoboController : FlyingGoboController {
 
     //Instantiate audio player.
     GameObject currentAudio;
-    currentAudio = (GameObject)Instantiate( audioPlayer, transform.position, Quaternion.identity );
+    currentAudio = Instantiate( audioPlayer, transform.position, Quaternion.identity );
     currentAudio.GetComponent<AudioController>().PlaySound( shootSounds[Random.Range( 0, shootSounds.Length )], 0.6f );
   }
 }

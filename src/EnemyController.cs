@@ -144,7 +144,7 @@ public class EnemyController : MonoBehaviour
 		if(!isQuitting)
 		{
 			// Particles spawn 0.45 below the pivot, near the feet.
-			GameObject tempDisapearParticles = (GameObject)Instantiate(disapearParticles, new Vector2(transform.position.x, transform.position.y - 0.45f), transform.rotation);
+			GameObject tempDisapearParticles = Instantiate(disapearParticles, new Vector2(transform.position.x, transform.position.y - 0.45f), transform.rotation);
 			Destroy(tempDisapearParticles, 0.75f);
 		}
 	}
@@ -378,7 +378,7 @@ public class EnemyController : MonoBehaviour
 			// Range(0, 11) gives 0..10, so 0..2 is 3 in 11.
 			if (chance <= 2)
 			{
-                GameObject tempAudioPlayer = (GameObject)Instantiate(audioPlayer, transform.position, Quaternion.identity);
+                GameObject tempAudioPlayer = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 				tempAudioPlayer.GetComponent<AudioController>().PlaySound(getDamageSounds[Random.Range(0, getDamageSounds.Length)], 0.5f);
 			}
 		}
@@ -446,7 +446,7 @@ public class EnemyController : MonoBehaviour
 		// 0..6 of 0..10 is 7 in 11.
 		if (chance <= 6)
 		{
-            GameObject tempAudioPlayer = (GameObject)Instantiate(audioPlayer, transform.position, Quaternion.identity);
+            GameObject tempAudioPlayer = Instantiate(audioPlayer, transform.position, Quaternion.identity);
             tempAudioPlayer.GetComponent<AudioController>().PlaySound(dieSounds[Random.Range(0, dieSounds.Length)], 0.5f);
 		}
 			
@@ -550,7 +550,7 @@ public class EnemyController : MonoBehaviour
 				{
 					collider.GetComponent<PigStackController>().RemovePigs(1);
 
-					carryingPig = Instantiate(droppedPig, transform.position, Quaternion.identity) as GameObject;
+					carryingPig = Instantiate(droppedPig, transform.position, Quaternion.identity);
 					carryingPig.GetComponent<DroppedPigController>().coll.enabled = false;
 					carryingPig.transform.parent = transform;
                     // Pig created from the prefab is parented at a fixed offset above the head,
@@ -559,7 +559,7 @@ public class EnemyController : MonoBehaviour
 					carryingPig.GetComponent<DroppedPigController>().rBody.isKinematic = true;
 
                     anim.SetBool("carryingSomething", true);
-                    GameObject tempAudioPlayer = (GameObject)Instantiate(audioPlayer, transform.position, Quaternion.identity);
+                    GameObject tempAudioPlayer = Instantiate(audioPlayer, transform.position, Quaternion.identity);
                     tempAudioPlayer.GetComponent<AudioController>().PlaySound(takePigSound[Random.Range(0, takePigSound.Length)], 0.5f);
 
                     GamedataController.gamedataController.PickedUpPig();
@@ -580,7 +580,7 @@ public class EnemyController : MonoBehaviour
 			if(carryingPig == null && carryingPowerUp == null && collider.GetComponent<DroppedPigController>().rBody.isKinematic)
 			{
 				anim.SetBool("carryingSomething", true);
-                GameObject tempAudioPlayer = (GameObject)Instantiate(audioPlayer, transform.position, Quaternion.identity);
+                GameObject tempAudioPlayer = Instantiate(audioPlayer, transform.position, Quaternion.identity);
                 tempAudioPlayer.GetComponent<AudioController>().PlaySound(takePigSound[Random.Range(0, takePigSound.Length)], 0.5f);
 
 				carryingPig = collider.GetComponent<DroppedPigController>().PickUp(gameObject, carryPoint);
@@ -598,7 +598,7 @@ public class EnemyController : MonoBehaviour
 			if(carryingPig == null && carryingPowerUp == null && collider.GetComponent<PowerUpCrateController>().canBeOpened)
 			{
 				anim.SetBool("carryingSomething", true);
-                GameObject tempAudioPlayer = (GameObject)Instantiate(audioPlayer, transform.position, Quaternion.identity);
+                GameObject tempAudioPlayer = Instantiate(audioPlayer, transform.position, Quaternion.identity);
                 tempAudioPlayer.GetComponent<AudioController>().PlaySound(takePigSound[Random.Range(0, takePigSound.Length)], 0.5f);
 
 				carryingPowerUp = collider.GetComponent<PowerUpCrateController>().PickUp(gameObject, carryPoint);

@@ -35,7 +35,7 @@ public class FatGoblin : EnemyController {
 	/// </summary>
 	public void Stomp()
 	{
-		GameObject tempAudioPlayer = (GameObject)Instantiate(audioPlayer, transform.position, Quaternion.identity);
+		GameObject tempAudioPlayer = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 		tempAudioPlayer.GetComponent<AudioController>().PlaySound(stomps[currentStomp], 0.4f);
 
         // Small shake on every step.
@@ -139,7 +139,7 @@ public class FatGoblin : EnemyController {
 			{
 				collider.GetComponent<PigStackController>().RemovePigs(1);
 
-				carryingPig = Instantiate(droppedPig, transform.position, Quaternion.identity) as GameObject;
+				carryingPig = Instantiate(droppedPig, transform.position, Quaternion.identity);
 				carryingPig.GetComponent<DroppedPigController>().coll.enabled = false;
 				carryingPig.transform.parent = transform;
 				carryingPig.transform.localPosition = new Vector3(0.18f,0.44f,0);
@@ -154,7 +154,7 @@ public class FatGoblin : EnemyController {
 			{
 				collider.GetComponent<PigStackController>().RemovePigs(1);
 
-				carryingPig2 = Instantiate(droppedPig, transform.position, Quaternion.identity) as GameObject;
+				carryingPig2 = Instantiate(droppedPig, transform.position, Quaternion.identity);
 				carryingPig2.GetComponent<DroppedPigController>().coll.enabled = false;
 				carryingPig2.transform.parent = transform;
 				carryingPig2.transform.localPosition = new Vector3(0f,0.4f,0);
@@ -264,7 +264,7 @@ public class FatGoblin : EnemyController {
 		//set pushBack time
 		currentPushBack = pushBack;
 		
-		GameObject tempAudioPlayer = (GameObject)Instantiate(audioPlayer, transform.position, Quaternion.identity);
+		GameObject tempAudioPlayer = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 		tempAudioPlayer.GetComponent<AudioController>().PlaySound(dieSounds[Random.Range(0, dieSounds.Length)], 0.5f);
 
 		//disable collider
@@ -297,7 +297,7 @@ public class FatGoblin : EnemyController {
 
 		CameraEffectController.camEffectController.ShakeCam(0.1f,0.1f,0.15f);
 
-		GameObject currentSmoke = Instantiate(smoke, new Vector2(transform.position.x, transform.position.y), Quaternion.identity) as GameObject;
+		GameObject currentSmoke = Instantiate(smoke, new Vector2(transform.position.x, transform.position.y), Quaternion.identity);
 
 		Destroy(currentSmoke.gameObject, 0.7f);
 	}

@@ -159,7 +159,7 @@ public class FlyingGoboController : EnemyController
 		// Set before spawning so no other raider picks a power-up while this one carries it.
 		StatusController.statusController.powerUpSpawned = true;
 		
-		currentPowerUp = Instantiate(powerUp, carryPointFlyer.position, Quaternion.identity) as GameObject;
+		currentPowerUp = Instantiate(powerUp, carryPointFlyer.position, Quaternion.identity);
 		currentPowerUp.transform.parent = transform;
 		
 		hasPowerUp = true;
@@ -181,7 +181,7 @@ public class FlyingGoboController : EnemyController
 	
 	private void TakeBomb()
 	{
-		currentBomb = Instantiate(bomb, carryPointFlyer.position, Quaternion.identity) as GameObject;
+		currentBomb = Instantiate(bomb, carryPointFlyer.position, Quaternion.identity);
 		currentBomb.transform.parent = transform;
 		
 		hasBomb = true;
@@ -193,7 +193,7 @@ public class FlyingGoboController : EnemyController
 	private void TakeMonsterCrate()
 	{
 		// Crate hangs a quarter unit below the carry point.
-		currentMonster = Instantiate(monsterCrate, new Vector2(carryPointFlyer.position.x, carryPointFlyer.position.y - 0.25f), Quaternion.identity) as GameObject;
+		currentMonster = Instantiate(monsterCrate, new Vector2(carryPointFlyer.position.x, carryPointFlyer.position.y - 0.25f), Quaternion.identity);
 		currentMonster.transform.parent = transform;
 		
 		loaded = true;
@@ -231,7 +231,7 @@ public class FlyingGoboController : EnemyController
 		
 		anim.SetTrigger("gotHit");
 		
-		GameObject currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity) as GameObject;
+		GameObject currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 		currentAudio.GetComponent<AudioController>().PlaySound(getDamageSounds[Random.Range(0,getDamageSounds.Length)], 0.5f);
 		
 		currentHealth -= value;
@@ -240,11 +240,11 @@ public class FlyingGoboController : EnemyController
 		// of the hit.
 		hitAngle = Vector3.Angle(transform.position, contact);
 		
-		GameObject particles = Instantiate (bloodParticles, transform.position, transform.rotation) as GameObject;
+		GameObject particles = Instantiate (bloodParticles, transform.position, transform.rotation);
 		Destroy (particles, 0.5f);
 		if(crit)
 		{
-			GameObject particles2 = Instantiate (bloodParticles, transform.position, transform.rotation) as GameObject;
+			GameObject particles2 = Instantiate (bloodParticles, transform.position, transform.rotation);
 			Destroy (particles2, 0.5f);
 		}
 		
@@ -276,7 +276,7 @@ public class FlyingGoboController : EnemyController
 		
 		if (Random.Range(0,11) <= 6)
 		{
-			GameObject currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity) as GameObject;
+			GameObject currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 			currentAudio.GetComponent<AudioController>().PlaySound(dieSounds[Random.Range(0,dieSounds.Length)], 0.5f);
 		}
 		
@@ -286,9 +286,9 @@ public class FlyingGoboController : EnemyController
 		GamedataController.gamedataController.currentPlayerScore += scorePoints * hitcounter * GamedataController.gamedataController.currentMultiplier;
 		uiController.GetComponent<GUIControllerGame>().UpdateUI();
 	
-		GameObject newJetPack = Instantiate(jetPack, transform.position, Quaternion.identity) as GameObject;
+		GameObject newJetPack = Instantiate(jetPack, transform.position, Quaternion.identity);
 		newJetPack.GetComponent<JetpackController>().Init(transform.position.y, movementSpeed, movementDirection);
-		GameObject newFallingGobo = Instantiate(fallingGobo, transform.position, Quaternion.identity) as GameObject;
+		GameObject newFallingGobo = Instantiate(fallingGobo, transform.position, Quaternion.identity);
 		newFallingGobo.GetComponent<FallingGoboController>().direction = movementDirection;
 		AxeplodeGain();
 		Destroy (gameObject);

@@ -83,7 +83,7 @@ public class FlyingPig : MonoBehaviour
 			crateType = 1;
 		}
 
-		currentPowerUp = Instantiate(crates[crateType], transform.position, Quaternion.identity) as GameObject;
+		currentPowerUp = Instantiate(crates[crateType], transform.position, Quaternion.identity);
 		currentPowerUp.transform.parent = transform;
 		currentPowerUp.transform.position = carryPoint.position;
 	}

@@ -31,7 +31,7 @@ public class PermPowerUpCrateController : MonoBehaviour
         if (monsterCrate)
         {
             // Integer Random.Range excludes the upper bound, so index stays within powerUps.
-            index = Mathf.RoundToInt(Random.Range(0, powerUps.Length));
+            index = Random.Range(0, powerUps.Length);
             spriteRenderer.sprite = sprites[0];
         }
         else
@@ -40,7 +40,7 @@ public class PermPowerUpCrateController : MonoBehaviour
             // never ends once lastPowerUp is 0.
             do
             {
-                index = Mathf.RoundToInt(Random.Range(0, powerUps.Length));
+                index = Random.Range(0, powerUps.Length);
             } while (index == StatusController.statusController.lastPowerUp);
             StatusController.statusController.lastPowerUp = index;
             // sprites must line up with powerUps by index for normal crates; monster crates always
@@ -63,7 +63,7 @@ public class PermPowerUpCrateController : MonoBehaviour
         // closed makes the landing effects and Open run only once.
         if(transform.position.y <= -4.75f && closed) 
         {
-            GameObject newSmoke = Instantiate(smoke, new Vector2(transform.position.x, transform.position.y + 0.4f), Quaternion.identity) as GameObject;
+            GameObject newSmoke = Instantiate(smoke, new Vector2(transform.position.x, transform.position.y + 0.4f), Quaternion.identity);
             Destroy(newSmoke.gameObject, 0.7f);
 
             GameObject newAudioPlayer = Instantiate(audioPlayer, transform.position, Quaternion.identity);

@@ -168,8 +168,8 @@ public class PigOMat2000 : MonoBehaviour
 		
 		coll.GetComponent<PigStackController>().RemovePigs(1);
 		
-		currentDroppedPig = Instantiate(droppedPig, transform.position, Quaternion.identity) as GameObject;
-		((Collider2D)currentDroppedPig.GetComponent<DroppedPigController>().coll).enabled = false;
+		currentDroppedPig = Instantiate(droppedPig, transform.position, Quaternion.identity);
+		currentDroppedPig.GetComponent<DroppedPigController>().coll.enabled = false;
 		currentDroppedPig.transform.parent = transform;
 		currentDroppedPig.transform.position = new Vector2(-0.418f, 0.533f);
 		currentDroppedPig.transform.localPosition = new Vector2(-0.432f, 0.94f);
@@ -177,7 +177,7 @@ public class PigOMat2000 : MonoBehaviour
 		currentDroppedPig.GetComponent<SpriteRenderer>().enabled = false;
 		
 		
-		GameObject currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity) as GameObject;
+		GameObject currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 		currentAudio.GetComponent<AudioController>().PlaySound(takePigSound[Random.Range(0, takePigSound.Length)], 0.5f);
 		
 		GamedataController.gamedataController.PickedUpPig();
@@ -252,7 +252,7 @@ public class PigOMat2000 : MonoBehaviour
 			
 			currentDroppedPig.GetComponent<DroppedPigController>().rBody.isKinematic = false;
 			currentDroppedPig.GetComponent<DroppedPigController>().rBody.gravityScale = 0.8f;
-			((Collider2D)currentDroppedPig.GetComponent<DroppedPigController>().coll).enabled = true;
+			currentDroppedPig.GetComponent<DroppedPigController>().coll.enabled = true;
 			
 			if (transform.position.x > 0)
 			{

@@ -39,7 +39,7 @@ public class PigOMatGobo : MonoBehaviour
 		int random = Random.Range(0,11);
 		if (random <= 2)
 		{
-		GameObject currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity) as GameObject;
+		GameObject currentAudio = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 		currentAudio.GetComponent<AudioController>().PlaySound(getDamageSounds[Random.Range(0,getDamageSounds.Length)], 0.5f);
 		}
 	

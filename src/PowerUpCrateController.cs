@@ -32,10 +32,10 @@ public class PowerUpCrateController : MonoBehaviour {
 		}
 
 		if(transform.position.y <= -4.75f){
-			GameObject smokeEffect = Instantiate(smoke, new Vector2(transform.position.x, transform.position.y + 0.4f), Quaternion.identity) as GameObject;
+			GameObject smokeEffect = Instantiate(smoke, new Vector2(transform.position.x, transform.position.y + 0.4f), Quaternion.identity);
 			Destroy(smokeEffect.gameObject, .7f);
 
-			GameObject audioplayer = (GameObject) Instantiate(audioPlayer, transform.position, Quaternion.identity);
+			GameObject audioplayer = Instantiate(audioPlayer, transform.position, Quaternion.identity);
 			audioplayer.GetComponent<AudioController>().PlaySound(hitGroundSound, 1);
 
 			// It rests at the landing height, where the goblins walk by.

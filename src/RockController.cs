@@ -110,7 +110,7 @@ public class RockController : MonoBehaviour
     public void SpawnParticles()
     {
         foreach(GameObject particle in rockParticles){
-            GameObject newParticle = Instantiate(particle, transform.position, Quaternion.identity) as GameObject;
+            GameObject newParticle = Instantiate(particle, transform.position, Quaternion.identity);
             // Horizontal push in [-1, 1.1) and upward push in [0.5, 1.1), scaled by an integer
             // force from 220 to 329.
             newParticle.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-1f, 1.1f), Random.Range(0.5f, 1.1f)) * Random.Range(220, 330));
@@ -121,7 +121,7 @@ public class RockController : MonoBehaviour
     public void Smoke()
     {
         // Smoke appears 0.8 units above the rock's centre.
-        GameObject newSmoke = Instantiate(smoke, new Vector2(transform.position.x, transform.position.y + 0.8f), Quaternion.identity) as GameObject;
+        GameObject newSmoke = Instantiate(smoke, new Vector2(transform.position.x, transform.position.y + 0.8f), Quaternion.identity);
         Destroy(newSmoke.gameObject, 0.7f);
     }
 }

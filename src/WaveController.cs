@@ -343,7 +343,7 @@ public class WaveController : MonoBehaviour {
 	public bool CheckGameOver() {
 		if (GamedataController.gamedataController.currentPigs <= 0) {
 			gameOver = true;
-			GameObject currentAudio = (GameObject)Instantiate (audioPlayer, this.transform.position, Quaternion.identity); 
+			GameObject currentAudio = Instantiate (audioPlayer, this.transform.position, Quaternion.identity); 
 			currentAudio.GetComponent<AudioController>().PlaySound (gameOverSound, 1.0f);
 			GamedataController.gamedataController.DeleteSavegameData ();
 			StartCoroutine (EndGame ());
@@ -358,7 +358,7 @@ public class WaveController : MonoBehaviour {
 	/// </summary>
 	private IEnumerator EndGame() {
 		yield return new WaitForSeconds (0.5f);
-		GameObject currentAudio = (GameObject)Instantiate (audioPlayer, this.transform.position, Quaternion.identity); 
+		GameObject currentAudio = Instantiate (audioPlayer, this.transform.position, Quaternion.identity); 
 		currentAudio.GetComponent<AudioController>().PlaySound (crySound, 1.0f);
 		yield return new WaitForSeconds (3.0f);
 		Destroy (GUIControllerGame.guiControllerGame.gameObject);
