@@ -59,7 +59,7 @@ public class PigOMat2000 : MonoBehaviour
 		GUIControllerGame.guiControllerGame.BossBarFill(currentHealth, initialHealth);
 		GUIControllerGame.guiControllerGame.ShowBossBar(true);
 		anim = GetComponent<Animator>();
-		transform.position = new Vector2(transform.position.x, -3.75f);
+		transform.position = new Vector2(transform.position.x, yPosition);
 	}
 
 	void Update()
