@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 9: the bosses.</summary>
+/// <summary>The bosses.</summary>
 public class BossTests : GameTest
 {
     [Fact]

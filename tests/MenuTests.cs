@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 4: start-up, main menu, options and the loading screen.</summary>
+/// <summary>Start-up, main menu, options and the loading screen.</summary>
 public class MenuTests : GameTest
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 8: goblins steal pigs, and the kinds of goblin.</summary>
+/// <summary>Goblins steal pigs, and the kinds of goblin.</summary>
 public class PigTests : GameTest
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 6 and 7: Hermann's axes and the axeplode.</summary>
+/// <summary>Hermann's axes and the axeplode.</summary>
 public class PlayerTests : GameTest
 {
     [Fact]

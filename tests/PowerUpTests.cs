@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 10: boost crates, permanent upgrades, monster crates and the bonus pig.</summary>
+/// <summary>Boost crates, permanent upgrades, monster crates and the bonus pig.</summary>
 public class PowerUpTests : GameTest
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 13 to 15: sound, camera and shadow; enemy groups from XML; the debug spawner.</summary>
+/// <summary>Sound, camera and shadow; enemy groups from XML; the debug spawner.</summary>
 public class ScreenTests : GameTest
 {
     [Fact]

@@ -7,7 +7,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 5, 11 and 12: waves, the HUD, game over and the upload to the board.</summary>
+/// <summary>Waves, the HUD, game over and the upload to the board.</summary>
 public class WaveTests : GameTest
 {
     [Fact]
