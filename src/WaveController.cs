@@ -197,20 +197,15 @@ public class WaveController : MonoBehaviour {
 					// boss spawning.
 					GameObject activeBoss = GameObject.FindGameObjectWithTag ("Boss");
 					if (activeBoss.GetComponent<AirShip> ()) {
-						if (activeBoss.GetComponent<AirShip> ()) {
-							activeBoss.GetComponent<AirShip> ().initialHealth *= 2;
-							activeBoss.GetComponent<AirShip> ().currentHealth = activeBoss.GetComponent<AirShip> ().initialHealth;
-							GUIControllerGame.guiControllerGame.BossBarFill (activeBoss.GetComponent<AirShip> ().currentHealth, activeBoss.GetComponent<AirShip> ().initialHealth);
-						}
+						activeBoss.GetComponent<AirShip> ().initialHealth *= 2;
+						activeBoss.GetComponent<AirShip> ().currentHealth = activeBoss.GetComponent<AirShip> ().initialHealth;
+						GUIControllerGame.guiControllerGame.BossBarFill (activeBoss.GetComponent<AirShip> ().currentHealth, activeBoss.GetComponent<AirShip> ().initialHealth);
 					} else {
 						activeBoss = GameObject.FindGameObjectWithTag ("PigOMat");
 						if (activeBoss) {
-							activeBoss = GameObject.FindGameObjectWithTag ("PigOMat");
-							if (activeBoss) {
-								activeBoss.GetComponent<PigOMat2000> ().initialHealth *= 2;
-								activeBoss.GetComponent<PigOMat2000> ().currentHealth = activeBoss.GetComponent<PigOMat2000> ().initialHealth;
-								GUIControllerGame.guiControllerGame.BossBarFill (activeBoss.GetComponent<PigOMat2000> ().currentHealth, activeBoss.GetComponent<PigOMat2000> ().initialHealth);
-							}
+							activeBoss.GetComponent<PigOMat2000> ().initialHealth *= 2;
+							activeBoss.GetComponent<PigOMat2000> ().currentHealth = activeBoss.GetComponent<PigOMat2000> ().initialHealth;
+							GUIControllerGame.guiControllerGame.BossBarFill (activeBoss.GetComponent<PigOMat2000> ().currentHealth, activeBoss.GetComponent<PigOMat2000> ().initialHealth);
 						}
 					}
 				}
