@@ -17,7 +17,7 @@ public class CastShadow : MonoBehaviour {
 			coll.GetComponent <SpriteRenderer>().color = new Color(0.65f, 0.65f, 0.65f, 1);
 		}
 		foreach(Transform obj in coll.transform){
-			if(obj.GetComponent <SpriteRenderer>() && obj.GetComponent <SpriteRenderer>()){
+			if(obj.GetComponent <SpriteRenderer>()){
 				obj.GetComponent <SpriteRenderer>().color = new Color(0.65f, 0.65f, 0.65f, 1);
 			}
 		}
@@ -29,7 +29,7 @@ public class CastShadow : MonoBehaviour {
 			coll.GetComponent <SpriteRenderer>().color = new Color(1f, 1f, 1f, 1);
 		}
 		foreach(Transform obj in coll.transform){
-			if(obj.GetComponent <SpriteRenderer>() && obj.GetComponent <SpriteRenderer>()){
+			if(obj.GetComponent <SpriteRenderer>()){
 				obj.GetComponent <SpriteRenderer>().color = new Color(1f, 1f, 1f, 1);
 			}
 		}
