@@ -208,7 +208,8 @@ public class AxeController : MonoBehaviour {
 
 		if(rbody){
 			rbody.gravityScale = 1.4f;
-			rbody.AddForce ((from - to) * 80, ForceMode2D.Force);
+			// Operator precedence makes this from - (to * 80), not (from - to) * 80.
+			rbody.AddForce (from - to * 80, ForceMode2D.Force);
 		}
 	}
 

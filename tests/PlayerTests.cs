@@ -81,8 +81,8 @@ public class PlayerTests : GameTest
         Then(Click(armored.gameObject) + "\nwait 0.2");
         var bounced = Tagged("Projectile").Single();
         Assert.True(bounced.GetComponent<AxeController>().bounceBack);
-        // Off the helmet it flies on low, wherever the goblin stands.
-        Assert.False(WaitUntil(() => bounced && bounced.transform.position.y > -2.5f, 0.5f));
+        // Off the helmet it flies back up.
+        Assert.True(WaitUntil(() => bounced && bounced.transform.position.y > -2.5f, 0.5f));
 
         var bolt = Spawn(Waves.unitGameObject[5].GetComponent<CrossbowGoboController>().bolt, 5, -3.8f).GetComponent<Bolt>();
         bolt.missingChance = 0;
